@@ -1,0 +1,87 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ResourceCode : MonoBehaviour
+{
+	public static MainProcessCode mainProcessCode;
+	public static ConnectionCode connectionCode;
+	public static GameObject objectResourceBase;
+
+	public virtual void Start()
+	{
+		mainProcessCode = (MainProcessCode)GameObject.Find("System/MainProcessCode").GetComponent(typeof(MainProcessCode));
+		connectionCode = (ConnectionCode)GameObject.Find("System/ConnectionCode").GetComponent(typeof(ConnectionCode));
+	}
+
+	public virtual void init()
+	{
+		int i = 0;
+
+		mainProcessCode.destroyAll();
+
+		MainProcessCode.main_state = 1000;
+		MainProcessCode.sub_state = 0;
+		MainProcessCode.wait_timer = 0;
+
+		objectResourceBase = Object.Instantiate(
+		Resources.Load("Prefabs/prefabResourceBase", typeof(GameObject))) as GameObject;
+		objectResourceBase.transform.FindChild("popupError").gameObject.SetActive(true);
+		objectResourceBase.transform.FindChild("popupError/anim/base").gameObject.SetActive(false);
+
+		MainProcessCode.wait_timer = 2.0f;
+	}
+
+	public virtual void destroy()
+	{
+		Object.Destroy(objectResourceBase);
+		objectResourceBase = null; Resources.UnloadAsset(objectResourceBase);
+	}
+
+	public virtual void process()
+	{
+		bool n = true;
+		int i = 0;
+		int j = 0;
+		bool check_flag = false;
+
+		switch(MainProcessCode.sub_state)
+		{
+		case 0:
+			StartCoroutine(connectionCode.connectionDataTable());
+			MainProcessCode.sub_state = 1;
+			break;
+		case 1:
+			if(ConnectionCode.connection_status == 2000)
+			{
+				MainProcessCode.sub_state = 2;
+				MainProcessCode.wait_timer = 0;
+				connectionCode.connectionNull();
+			}
+			else if(ConnectionCode.connection_status == 3000)
+			{
+				MainProcessCode.sub_state = 3;
+				connectionCode.connectionNull();
+				mainProcessCode.setAnimation(
+				objectResourceBase.transform.Find("popupError/anim").GetComponent(typeof(Animation)) as Animation, "popup_in");
+			}
+			break;
+		case 2:
+			MainProcessCode.trap_count = Random.Range(0,DataCode.TRAP_CENTER_COUNT_RAND+1);
+			mainProcessCode.setChangeState(2000,0);
+			break;
+		case 3:
+			if(n == mainProcessCode.checkInput(10000080))
+			{
+				SoundCode.playSE(17,true);
+				MainProcessCode.sub_state = 0;
+				mainProcessCode.setAnimation(
+				objectResourceBase.transform.Find("popupError/anim").GetComponent(typeof(Animation)) as Animation, "popup_out");
+			}
+			break;
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}
