@@ -385,6 +385,12 @@ public class Game2Code : MonoBehaviour{
         else if (MainProcessCode.sub_state == 2) {
             // 終了メッセージ
             if (bonus_mode == true) {
+                if (mainProcessCode.checkInput(3000) == true) {
+                    setStatusPopupResult(result);
+                    popupResult = true;
+                    mainProcessCode.setAnimation(objectGame2Base.transform.FindChild("popupResult/anim").GetComponent(typeof(Animation)) as Animation, "popup_in");
+                    mainProcessCode.showTrap();
+                }
                 return;
             }
             if (result == true) {

@@ -122,12 +122,12 @@ public partial class PlayCode : MonoBehaviour
 		int index = 0;
 		
 		// アイテムのシフト
-		if (item_sift == 0)
+		if (item_sift == 1)
 		{
 			objectPlayBase.transform.FindChild("anim/base/INPUT_BUTTON_ITEM_LEFT").gameObject.SetActive(false);
 			objectPlayBase.transform.FindChild("anim/base/INPUT_BUTTON_ITEM_RIGHT").gameObject.SetActive(true);
 		}
-		else if (item_sift == 1)
+		else if (item_sift == 0)
 		{
 			objectPlayBase.transform.FindChild("anim/base/INPUT_BUTTON_ITEM_LEFT").gameObject.SetActive(true);
 			objectPlayBase.transform.FindChild("anim/base/INPUT_BUTTON_ITEM_RIGHT").gameObject.SetActive(false);
@@ -532,6 +532,50 @@ public partial class PlayCode : MonoBehaviour
 		}
 		
 		return num;
+	}
+
+	// ステージにイベントの状態を反映する (flag: true=最初から再生 false=最後の状態にする)
+	public void setStage(bool flag)
+	{
+		int i = 0;
+		string[] list = null;
+		
+		for (i = 0; i < 128; i++)
+		{
+			if (DataCode.getDataEvent_USE_ANIM(i) == "")
+				continue;
+			
+			list = DataCode.getDataEvent_USE_ANIM(i).Split(',');
+			
+			// SWITCH は今の値のアニメーション (dial0_ + 3 → dial0_3)
+			if ("SWITCH" == DataCode.getDataEvent_TYPE(i))
+			{
+				setStageAnimation(list[0], list[1] + MainProcessCode.data_event[i], flag);
+			}
+			// 終わったイベントは eventSuccess と同じアニメーション
+			else if (MainProcessCode.data_event[i] != 0)
+			{
+				setStageAnimation(list[0], list[1], flag);
+				
+				if (list.Length >= 4)
+					setStageAnimation(list[2], list[3], flag);
+			}
+		}
+	}
+	
+	public void setStageAnimation(string name, string anim_str, bool flag)
+	{
+		Animation anim = (Animation)objectModelStage.transform.FindChild("Objects/" + name).GetComponent(typeof(Animation));
+		
+		if (flag)
+		{
+			mainProcessCode.setAnimation(anim, anim_str);
+		}
+		else
+		{
+			anim[anim_str].normalizedTime = 1.0f;
+			anim.Play(anim_str);
+		}
 	}
 
     // イベントが発生したときの処理(成功)
