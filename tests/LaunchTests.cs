@@ -17,4 +17,26 @@ public class LaunchTests
 		Assert.Equal("ドライバー", DataCode.getDataItem_NAME(0));
 		Assert.Equal(1, PlayerPrefs.GetInt("check"));
 	}
+
+	[Fact]
+	public void BadData_OpensTheErrorPopup_AndNoRetries()
+	{
+		string data = Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "dataJson.txt");
+		string room = File.ReadAllText(data);
+		Session game;
+		try
+		{
+			File.WriteAllText(data, room.Replace("\"Items\"", "\"Things\""));
+			game = new Session();
+			Assert.Contains("prefabResourceBase(Clone)/popupError/anim anim=popup_in", game.Do("wait 4", "show"));
+		}
+		finally
+		{
+			File.WriteAllText(data, room);
+		}
+
+		string screen = game.Do("tap INPUT_BUTTON_NO", "wait 4", "show");
+		Assert.Contains("prefabIntroBase(Clone)", screen);
+		Assert.Equal("ドライバー", DataCode.getDataItem_NAME(0));
+	}
 }

@@ -209,6 +209,7 @@ public partial class PlayCode : MonoBehaviour
 				}
 			}
 		}
+		if (str == "") str = "ヒントはありません。";
 		
 		((UnityEngine.UI.Text)objectPlayBase.transform.FindChild("popupHint/anim/base/Canvas/Text").GetComponent(typeof(UnityEngine.UI.Text))).text = str;
 	}
