@@ -117,29 +117,20 @@ public class MiniGameTests
 		Assert.Equal(2000, MainProcessCode.main_state);
 	}
 
-	[Fact]
-	public void Game3_TheCodeAfterAResetWins()
+	[Theory]
+	[InlineData(0, "game3_success", true)]
+	[InlineData(1, "game3_miss", false)]
+	public void Game3_TheCodeAfterAResetWins_AWrongCodeLoses(int last, string clip, bool won)
 	{
 		Session game = Enter("GAME3", "LEFT");
 		Assert.Equal(6100, MainProcessCode.main_state);
 		game.Do("tap INPUT_BUTTON_CELL_9", "tap INPUT_BUTTON_RESET");
-		foreach (int digit in new[] { 2, 7, 3, 3, 1, 3, 0 }) game.Do("tap INPUT_BUTTON_CELL_" + digit);
-		Assert.Contains("anim=game3_success", game.Do("show"));
+		foreach (int digit in new[] { 2, 7, 3, 3, 1, 3, last }) game.Do("tap INPUT_BUTTON_CELL_" + digit);
+
+		Assert.Contains("anim=" + clip, game.Do("show"));
 		game.Do("wait 2.6");
 		Assert.Equal(3000, MainProcessCode.main_state);
-		Assert.Contains("MEDAL3", MainProcessCode.data_item);
-	}
-
-	[Fact]
-	public void Game3_AWrongCodeLoses()
-	{
-		Session game = Enter("GAME3", "LEFT");
-		foreach (int digit in new[] { 2, 7, 3, 3, 1, 3, 1 }) game.Do("tap INPUT_BUTTON_CELL_" + digit);
-
-		Assert.Contains("anim=game3_miss", game.Do("show"));
-		game.Do("wait 2.6");
-		Assert.Equal(3000, MainProcessCode.main_state);
-		Assert.DoesNotContain("MEDAL3", MainProcessCode.data_item);
+		Assert.Equal(won, Array.IndexOf(MainProcessCode.data_item, "MEDAL3") >= 0);
 	}
 
 	[Fact]

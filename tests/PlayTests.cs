@@ -40,7 +40,7 @@ public class PlayTests
 		Assert.NotEqual("", Line(screen, "prefabPlayBase(Clone)/anim/base/INPUT_BUTTON_DOWN"));
 		Assert.Equal("", Line(screen, "prefabPlayBase(Clone)/anim/base/INPUT_BUTTON_LEFT"));
 
-		screen = game.Do("tap INPUT_BUTTON_LEFT", "show");
+		game.Do("tap INPUT_BUTTON_LEFT");
 		Assert.Equal("CAMERA_DESK", MainProcessCode.data_camera_name);
 
 		screen = game.Do("tap INPUT_BUTTON_DOWN", "show");
