@@ -48,9 +48,9 @@ public static class Game
 		string[] words = line.Trim().Split(' ', 2);
 		switch (words[0])
 		{
-			case "tap": Host.Tap(words[1]); break;
-			case "wait":
-				for (int frame = (int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) * 60); frame > 0; frame--) Host.Frame();
+			case "tap" when words.Length == 2: Host.Tap(words[1]); break;
+			case "wait" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
+				for (int frame = (int)Math.Round(seconds * 60); frame > 0; frame--) Host.Frame();
 				break;
 			case "show": return Host.Show();
 			case "pause": Host.Pause(true); break;

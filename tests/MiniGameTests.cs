@@ -108,6 +108,7 @@ public class MiniGameTests
 		screen = game.Do("tap INPUT_BUTTON_CELL_1", "show");
 		Assert.Equal(0, MainProcessCode.sub_state);
 		Assert.Equal(1, Game2Code.level);
+		Assert.Equal(1.3f, Game2Code.game_level_base);
 		Assert.Contains("prefabGame2Base(Clone)/anim/base/start", screen);
 
 		game.Do("tap INPUT_BUTTON_ENTER");

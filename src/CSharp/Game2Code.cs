@@ -162,7 +162,9 @@ public class Game2Code : MonoBehaviour{
                     game_level_base = 2.2f;
                 }
 
-                if (MainProcessCode.data_loop_now == 0) {
+                if (bonus_mode == true) {
+                    // ボーナスでは選んだ段位の速さ
+                } else if (MainProcessCode.data_loop_now == 0) {
                     game_level_base = 1.0f;
                 } else if (MainProcessCode.data_loop_now == 1) {
                     game_level_base = 1.3f;
