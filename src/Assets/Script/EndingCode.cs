@@ -14,7 +14,7 @@ public class EndingCode : MonoBehaviour {
 
 	public void init () {
 		mainProcessCode.destroyAll();
-		MainProcessCode.main_state = 7000;
+		MainProcessCode.main_state = MainProcessCode.STATE_ENDING;
 		MainProcessCode.sub_state = 0;
 		MainProcessCode.wait_timer = 0;
 		objectEndingBase = Instantiate(Resources.Load("Prefabs/prefabEndingBase", typeof(GameObject))) as GameObject;
@@ -54,7 +54,7 @@ public class EndingCode : MonoBehaviour {
 		}else{
 			if(flag2 == mainProcessCode.checkInput(3000)){
 				SoundCode.playSE(0, flag2);
-				mainProcessCode.setChangeState(2000, 0);		
+				mainProcessCode.setChangeState(MainProcessCode.STATE_INTRO, 0);		
 			}
 		}
 	}

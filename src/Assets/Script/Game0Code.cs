@@ -36,7 +36,7 @@ public class Game0Code : MonoBehaviour {
 	public void init () {
 		int i = 0;
 		mainProcessCode.destroyAll();
-		MainProcessCode.main_state = 4000;
+		MainProcessCode.main_state = MainProcessCode.STATE_GAME0;
 		MainProcessCode.sub_state = 0;
 		MainProcessCode.wait_timer = 0;
 		objectGame0Base = Instantiate(Resources.Load("Prefabs/prefabGame0Base", typeof(GameObject))) as GameObject;
@@ -275,7 +275,7 @@ public class Game0Code : MonoBehaviour {
 					
 					if(flag2 == mainProcessCode.checkInput(3000)){
 						MainProcessCode.game_event_clear = true;
-						mainProcessCode.setChangeState(3000, 0);
+						mainProcessCode.setChangeState(MainProcessCode.STATE_PLAY, 0);
 					}
 				}else{
 					if(MainProcessCode.sub_state == 3){
@@ -284,7 +284,7 @@ public class Game0Code : MonoBehaviour {
 						objectGame0Base.transform.FindChild("anim/base/clear").gameObject.SetActive(false);
 						
 						if(flag2 == mainProcessCode.checkInput(3000)){
-							mainProcessCode.setChangeState(3000, 0);
+							mainProcessCode.setChangeState(MainProcessCode.STATE_PLAY, 0);
 						}
 					}
 				}

@@ -19,7 +19,7 @@ public class Game1Code : MonoBehaviour {
 
 	public void init () {
 		mainProcessCode.destroyAll();
-		MainProcessCode.main_state = 5000;
+		MainProcessCode.main_state = MainProcessCode.STATE_GAME1;
 		MainProcessCode.sub_state = 0;
 		MainProcessCode.wait_timer = 0;
 		
@@ -89,7 +89,7 @@ public class Game1Code : MonoBehaviour {
 			}
 		}else{
 			if(MainProcessCode.sub_state == 1){
-				mainProcessCode.setChangeState(3000, 0);
+				mainProcessCode.setChangeState(MainProcessCode.STATE_PLAY, 0);
 			}
 		}
 

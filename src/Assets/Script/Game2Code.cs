@@ -51,7 +51,7 @@ public class Game2Code : MonoBehaviour{
 
     public void init() {
         mainProcessCode.destroyAll();
-        MainProcessCode.main_state = 6000;
+        MainProcessCode.main_state = MainProcessCode.STATE_GAME2;
         MainProcessCode.sub_state = 0;
         MainProcessCode.wait_timer = 0;
         objectGame2Base = Instantiate((GameObject) Resources.Load("Prefabs/prefabGame2Base", typeof(GameObject))) as GameObject;
@@ -139,7 +139,7 @@ public class Game2Code : MonoBehaviour{
             // Level選択ポップアップ中
             if (mainProcessCode.checkInput(10000060) == true) {
                 SoundCode.playSE(0, true);
-                mainProcessCode.setChangeState(2000, 0);
+                mainProcessCode.setChangeState(MainProcessCode.STATE_INTRO, 0);
                 mainProcessCode.hideTrap();
             }
 
@@ -399,12 +399,12 @@ public class Game2Code : MonoBehaviour{
                 // 勝利
                 if (mainProcessCode.checkInput(3000) == true) {
                     MainProcessCode.game_event_clear = true;
-                    mainProcessCode.setChangeState(3000, 0);
+                    mainProcessCode.setChangeState(MainProcessCode.STATE_PLAY, 0);
                 }
             } else {
                 // 負け
                 if (mainProcessCode.checkInput(3000) == true) {
-                    mainProcessCode.setChangeState(3000, 0);
+                    mainProcessCode.setChangeState(MainProcessCode.STATE_PLAY, 0);
                 }
             }
         }

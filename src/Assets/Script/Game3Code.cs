@@ -18,7 +18,7 @@ public class Game3Code : MonoBehaviour{
     public void init() {
         int i = 0;
         mainProcessCode.destroyAll();
-        MainProcessCode.main_state = 6100;
+        MainProcessCode.main_state = MainProcessCode.STATE_GAME3;
         MainProcessCode.sub_state = 0;
         MainProcessCode.wait_timer = 0;
         objectGame3Base = Instantiate((GameObject) Resources.Load("Prefabs/prefabGame3Base", typeof(GameObject))) as GameObject;
@@ -96,7 +96,7 @@ public class Game3Code : MonoBehaviour{
                 updateScreen();
             }
         } else if (MainProcessCode.sub_state == 1) {
-            mainProcessCode.setChangeState(3000, 0);
+            mainProcessCode.setChangeState(MainProcessCode.STATE_PLAY, 0);
         }
     }
 

@@ -36,7 +36,7 @@ using System;
 	{
 		mainProcessCode.destroyAll();
 		
-		MainProcessCode.main_state = 6200;
+		MainProcessCode.main_state = MainProcessCode.STATE_GAME4;
 		MainProcessCode.sub_state = 0;	
 		MainProcessCode.wait_timer = 0;	
 		
@@ -253,7 +253,7 @@ using System;
 					{
 						SoundCode.playSE(17, true);
 						MainProcessCode.game_event_clear = true;
-						mainProcessCode.setChangeState(3000, 0);
+						mainProcessCode.setChangeState(MainProcessCode.STATE_PLAY, 0);
 					}
 				}
 				break;
@@ -273,7 +273,7 @@ using System;
 					if(start_chk == mainProcessCode.checkInput(3000))
 					{
 						SoundCode.playSE(17, true);
-						mainProcessCode.setChangeState(3000, 0);
+						mainProcessCode.setChangeState(MainProcessCode.STATE_PLAY, 0);
 					}
 				}
 				break;

@@ -31,7 +31,7 @@ using System;
 	public virtual void Start()
 	{
 		input_type = 1;
-		setMode(0);
+		setMode(MODE_SINGLE);
 	}
 	
 	//初期化
@@ -43,10 +43,10 @@ using System;
 	
 	public static void setMode(int mode_param)
 	{
-		if(mode_param == 0)
+		if(mode_param == MODE_SINGLE)
 		{
 			Input.multiTouchEnabled = false;
-		}else if(mode_param == 1000)
+		}else if(mode_param == MODE_DOUBLE)
 		{
 			Input.multiTouchEnabled = true;
 		}

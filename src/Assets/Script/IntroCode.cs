@@ -19,7 +19,7 @@ public class IntroCode : MonoBehaviour
 	public virtual void init()
 	{
 		mainProcessCode.destroyAll();
-		MainProcessCode.main_state = 2000;
+		MainProcessCode.main_state = MainProcessCode.STATE_INTRO;
 		MainProcessCode.sub_state = 0;
 		MainProcessCode.wait_timer = 0;
 		objectIntroBase = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/prefabIntroBase", typeof(GameObject))) as GameObject;
@@ -172,7 +172,7 @@ public class IntroCode : MonoBehaviour
 			{
 				SoundCode.playSE(0, true);
 				SoundCode.stopBGM();
-				mainProcessCode.setChangeState(3000, 0);
+				mainProcessCode.setChangeState(MainProcessCode.STATE_PLAY, 0);
 				mainProcessCode.hideTrap();
 			}
 			if (YES == mainProcessCode.checkInput(10000030))
@@ -215,7 +215,7 @@ public class IntroCode : MonoBehaviour
 				SoundCode.playSE(0, true);
 				SoundCode.stopBGM();
 				MainProcessCode.game_event_index = -1;
-				mainProcessCode.setChangeState(6000, 0);
+				mainProcessCode.setChangeState(MainProcessCode.STATE_GAME2, 0);
 				mainProcessCode.hideTrap();
 			}
 			if (YES == mainProcessCode.checkInput(10000280))
@@ -257,6 +257,6 @@ public class IntroCode : MonoBehaviour
 		MainProcessCode.data_loop_now = loop;
 		mainProcessCode.saveData();
 		SoundCode.stopBGM();
-		mainProcessCode.setChangeState(3000, 0);
+		mainProcessCode.setChangeState(MainProcessCode.STATE_PLAY, 0);
 	}
 }

@@ -39,7 +39,7 @@ public partial class PlayCode : MonoBehaviour
 	public void init()
 	{
 		mainProcessCode.destroyAll();
-		MainProcessCode.main_state = 3000;
+		MainProcessCode.main_state = MainProcessCode.STATE_PLAY;
 		MainProcessCode.sub_state = 0;
 		MainProcessCode.wait_timer = 0;
 		
@@ -88,7 +88,7 @@ public partial class PlayCode : MonoBehaviour
         setStatus();
         setStage(false);
 
-        if (MainProcessCode.change_state_old == 2000 && MainProcessCode.data_loop_clear[2] != 1)
+        if (MainProcessCode.change_state_old == MainProcessCode.STATE_INTRO && MainProcessCode.data_loop_clear[2] != 1)
 		{
 			popupInfo = true;
 			mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupInfo/anim").GetComponent(typeof(Animation)), "popup_in");
@@ -678,7 +678,7 @@ public partial class PlayCode : MonoBehaviour
             {
                 if (after_wait_index == ENDING_INDEX) {
                     SoundCode.stopBGM();
-                    mainProcessCode.setChangeState(7000, 0);
+                    mainProcessCode.setChangeState(MainProcessCode.STATE_ENDING, 0);
                 } else {
                     setStage(false);
                 }
@@ -705,7 +705,7 @@ public partial class PlayCode : MonoBehaviour
 				if (isTrue == mainProcessCode.checkInput(10000060))
 				{
 					SoundCode.playSE(0, true);
-					mainProcessCode.setChangeState(2000, 0);
+					mainProcessCode.setChangeState(MainProcessCode.STATE_INTRO, 0);
 					mainProcessCode.hideTrap();
 				}
 				
@@ -884,19 +884,19 @@ public partial class PlayCode : MonoBehaviour
 								MainProcessCode.game_event_clear = false;
 								
 								if ("GAME0" == DataCode.getDataEvent_TYPE(i))
-									mainProcessCode.setChangeState(4000, 0);
+									mainProcessCode.setChangeState(MainProcessCode.STATE_GAME0, 0);
 								
 								if ("GAME1" == DataCode.getDataEvent_TYPE(i))
-									mainProcessCode.setChangeState(5000, 0);
+									mainProcessCode.setChangeState(MainProcessCode.STATE_GAME1, 0);
 								
 								if ("GAME2" == DataCode.getDataEvent_TYPE(i))
-									mainProcessCode.setChangeState(6000, 0);
+									mainProcessCode.setChangeState(MainProcessCode.STATE_GAME2, 0);
 
 								if ("GAME3" == DataCode.getDataEvent_TYPE(i))
-									mainProcessCode.setChangeState(6100, 0);
+									mainProcessCode.setChangeState(MainProcessCode.STATE_GAME3, 0);
 
 								if ("GAME4" == DataCode.getDataEvent_TYPE(i))
-									mainProcessCode.setChangeState(6200, 0);
+									mainProcessCode.setChangeState(MainProcessCode.STATE_GAME4, 0);
 
 								break;
 							}

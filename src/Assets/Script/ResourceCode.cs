@@ -19,7 +19,7 @@ public class ResourceCode : MonoBehaviour
 
 		mainProcessCode.destroyAll();
 
-		MainProcessCode.main_state = 1000;
+		MainProcessCode.main_state = MainProcessCode.STATE_RESOURCE;
 		MainProcessCode.sub_state = 0;
 		MainProcessCode.wait_timer = 0;
 
@@ -51,13 +51,13 @@ public class ResourceCode : MonoBehaviour
 			MainProcessCode.sub_state = 1;
 			break;
 		case 1:
-			if(ConnectionCode.connection_status == 2000)
+			if(ConnectionCode.connection_status == ConnectionCode.CONNECTION_SUCCESS)
 			{
 				MainProcessCode.sub_state = 2;
 				MainProcessCode.wait_timer = 0;
 				connectionCode.connectionNull();
 			}
-			else if(ConnectionCode.connection_status == 3000)
+			else if(ConnectionCode.connection_status == ConnectionCode.CONNECTION_ERROR)
 			{
 				MainProcessCode.sub_state = 3;
 				connectionCode.connectionNull();
@@ -67,7 +67,7 @@ public class ResourceCode : MonoBehaviour
 			break;
 		case 2:
 			MainProcessCode.trap_count = Random.Range(0,DataCode.TRAP_CENTER_COUNT_RAND+1);
-			mainProcessCode.setChangeState(2000,0);
+			mainProcessCode.setChangeState(MainProcessCode.STATE_INTRO,0);
 			break;
 		case 3:
 			if(n == mainProcessCode.checkInput(10000080))
