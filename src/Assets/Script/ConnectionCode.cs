@@ -23,9 +23,6 @@ public class ConnectionCode : MonoBehaviour {
 	
 	public virtual IEnumerator connectionDataTable () {
 		int i = 0;
-		int ii = 0;
-		int code = 0;
-		string str = string.Empty;
 		
 		connection_status = CONNECTION_START;
 		WWW www = null;

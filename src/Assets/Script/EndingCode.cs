@@ -46,14 +46,12 @@ public class EndingCode : MonoBehaviour {
 	}
 
 	public void process () {
-		bool flag2 = true;
-
 		if(ending_timer != 0){
 			ending_timer -= Time.deltaTime * 1.0f;
 			if(ending_timer <= 0) ending_timer = 0;
 		}else{
-			if(flag2 == mainProcessCode.checkInput(3000)){
-				SoundCode.playSE(0, flag2);
+			if(mainProcessCode.checkInput(3000)){
+				SoundCode.playSE(0, true);
 				mainProcessCode.setChangeState(MainProcessCode.STATE_INTRO, 0);		
 			}
 		}

@@ -83,7 +83,6 @@ public class Game0Code : MonoBehaviour {
 	
 	
 	public void process () {
-		bool flag2 = true;
 		int num = 0;
 		
 		int num2 = 0;
@@ -95,7 +94,7 @@ public class Game0Code : MonoBehaviour {
 			objectGame0Base.transform.FindChild("anim/base/gameover").gameObject.SetActive(false);
 			objectGame0Base.transform.FindChild("anim/base/clear").gameObject.SetActive(false);
 			
-			if(flag2 == mainProcessCode.checkInput(3000)){
+			if(mainProcessCode.checkInput(3000)){
 				MainProcessCode.sub_state = 1;
 			}
 		}else{
@@ -104,18 +103,18 @@ public class Game0Code : MonoBehaviour {
 				objectGame0Base.transform.FindChild("anim/base/gameover").gameObject.SetActive(false);
 				objectGame0Base.transform.FindChild("anim/base/clear").gameObject.SetActive(false);
 			
-				if(flag2 == mainProcessCode.checkInput(10000090)){
+				if(mainProcessCode.checkInput(10000090)){
 					player_x -= 0.5f;
 					if(player_x < -2.5f) player_x = -2.5f;
 				}
-				if(flag2 == mainProcessCode.checkInput(10000100)){
+				if(mainProcessCode.checkInput(10000100)){
 					player_x += 0.5f;
 					if(player_x > 2.5f)player_x = 2.5f;
 				}
-				if(flag2 == mainProcessCode.checkInput(10000140)){
+				if(mainProcessCode.checkInput(10000140)){
 					for(num = 0; num < 3; num++){
 						if(beam_on[num] == 0){
-							SoundCode.playSE(11, flag2);
+							SoundCode.playSE(11, true);
 							beam_on[num] = 1;
 							beam_x[num] = player_x;
 							beam_y[num] = player_y + 0.2f;
@@ -168,11 +167,11 @@ public class Game0Code : MonoBehaviour {
 					if(beam_on[num] == 1){
 						beam_y[num] += 5.0f * Time.deltaTime * 1.0f;
 						for(num2 = 0; num2 < 8; num2++){
-							if(enemy_on[num2] == 1 && flag2 == hitCheck(beam_x[num], beam_y[num], 0.2f, enemy_x[num2], enemy_y[num2], 0.2f))
+							if(enemy_on[num2] == 1 && hitCheck(beam_x[num], beam_y[num], 0.2f, enemy_x[num2], enemy_y[num2], 0.2f))
 							{
 								for(num3 = 0; num3 < 4; num3++){
 									if(bomb_on[num3] == 0){
-										SoundCode.playSE(12, flag2);
+										SoundCode.playSE(12, true);
 										bomb_on[num3] = 1;
 										bomb_x[num3] = beam_x[num];
 										bomb_y[num3] = beam_y[num];
@@ -189,10 +188,10 @@ public class Game0Code : MonoBehaviour {
 								enemy_y[num2] = 1000;
 							}
 						}
-						if(flag2 == hitCheck(beam_x[num], beam_y[num], 0.2f, boss_x, boss_y, 0.4f)){
+						if(hitCheck(beam_x[num], beam_y[num], 0.2f, boss_x, boss_y, 0.4f)){
 							for(num3 = 0; num3 < 4; num3++){
 								if(bomb_on[num3] == 0){
-									SoundCode.playSE(12, flag2);
+									SoundCode.playSE(12, true);
 									bomb_on[num3] = 1;
 									bomb_x[num3] = beam_x[num];
 									bomb_y[num3] = beam_y[num];
@@ -222,10 +221,10 @@ public class Game0Code : MonoBehaviour {
 				for(num = 0; num < 8; num++){
 					if(enemy_on[num] == 1){
 						enemy_y[num] -= 0.3f * Time.deltaTime * 1.0f;
-						if(flag2 == hitCheck(enemy_x[num], enemy_y[num], 0.2f, player_x, player_y, 0.2f)){
+						if(hitCheck(enemy_x[num], enemy_y[num], 0.2f, player_x, player_y, 0.2f)){
 							for(num2 = 0; num2 < 4; num2++){
 								if(bomb_on[num2] == 0){
-									SoundCode.playSE(12, flag2);
+									SoundCode.playSE(12, true);
 									bomb_on[num2] = 1;
 									bomb_x[num2] = player_x;
 									bomb_y[num2] = player_y;
@@ -273,7 +272,7 @@ public class Game0Code : MonoBehaviour {
 					objectGame0Base.transform.FindChild("anim/base/gameover").gameObject.SetActive(false);
 					objectGame0Base.transform.FindChild("anim/base/clear").gameObject.SetActive(true);
 					
-					if(flag2 == mainProcessCode.checkInput(3000)){
+					if(mainProcessCode.checkInput(3000)){
 						MainProcessCode.game_event_clear = true;
 						mainProcessCode.setChangeState(MainProcessCode.STATE_PLAY, 0);
 					}
@@ -283,7 +282,7 @@ public class Game0Code : MonoBehaviour {
 						objectGame0Base.transform.FindChild("anim/base/gameover").gameObject.SetActive(true);
 						objectGame0Base.transform.FindChild("anim/base/clear").gameObject.SetActive(false);
 						
-						if(flag2 == mainProcessCode.checkInput(3000)){
+						if(mainProcessCode.checkInput(3000)){
 							mainProcessCode.setChangeState(MainProcessCode.STATE_PLAY, 0);
 						}
 					}

@@ -45,14 +45,13 @@ public class Game1Code : MonoBehaviour {
 	
 	
 	public void process () {
-		bool flag2 = true;
 		int num = 0;
 		
 		if(MainProcessCode.sub_state == 0){
 			int num2 = mainProcessCode.checkCellInput();
 			if(num2 != -1){	
 				
-				SoundCode.playSE(17, flag2);
+				SoundCode.playSE(17, true);
 				
 				num = num2 / 2;
 				if(num2 % 2 == 0){
@@ -69,9 +68,9 @@ public class Game1Code : MonoBehaviour {
 				
 			}
 			
-			if(flag2 == mainProcessCode.checkInput(10000140)){
+			if(mainProcessCode.checkInput(10000140)){
 				if(parts[0] == 3 && parts[1] == 2 && parts[2] == 3 && parts[3] == 4 && parts[4] == 1){
-					SoundCode.playSE(13, flag2);
+					SoundCode.playSE(13, true);
 					MainProcessCode.sub_state = 1;
 					MainProcessCode.wait_timer = 1.5f;
 					
@@ -80,7 +79,7 @@ public class Game1Code : MonoBehaviour {
 					mainProcessCode.setAnimation((Animation)objectGame1Base.transform.FindChild("anim/base/maru").GetComponent(typeof(Animation)), "game1_maru");
 					
 				}else{
-					SoundCode.playSE(14, flag2);
+					SoundCode.playSE(14, true);
 					MainProcessCode.sub_state = 1;
 					MainProcessCode.wait_timer = 1.5f;
 					

@@ -107,14 +107,12 @@ using System;
 	
 	public virtual void process()
 	{
-		bool start_chk = true;
-		
 		updteScreenVibration();
 		
 		switch(state)
 		{
 			case 0:
-				if(start_chk == mainProcessCode.checkInput(3000))
+				if(mainProcessCode.checkInput(3000))
 				{
 					SoundCode.playSE(17, true);
 					state = 1;
@@ -249,7 +247,7 @@ using System;
 				}
 				else
 				{
-					if(start_chk == mainProcessCode.checkInput(3000))
+					if(mainProcessCode.checkInput(3000))
 					{
 						SoundCode.playSE(17, true);
 						MainProcessCode.game_event_clear = true;
@@ -270,7 +268,7 @@ using System;
 				}
 				else
 				{
-					if(start_chk == mainProcessCode.checkInput(3000))
+					if(mainProcessCode.checkInput(3000))
 					{
 						SoundCode.playSE(17, true);
 						mainProcessCode.setChangeState(MainProcessCode.STATE_PLAY, 0);
@@ -279,7 +277,7 @@ using System;
 				break;
 		}
 		
-		if(start_chk == mainProcessCode.checkDownInput(10000290))
+		if(mainProcessCode.checkDownInput(10000290))
 		{
 			if(player_attack == 0 && enemy_attack == 0)
 			{

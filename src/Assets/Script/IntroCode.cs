@@ -110,18 +110,17 @@ public class IntroCode : MonoBehaviour
 
 	public virtual void process()
 	{
-		bool YES = true;
 		int input = 0;
-		if (popupNewGame == YES)
+		if (popupNewGame)
 		{
-			if (YES == mainProcessCode.checkInput(10000080))
+			if (mainProcessCode.checkInput(10000080))
 			{
 				SoundCode.playSE(17, true);
 				popupNewGame = false;
 				mainProcessCode.setAnimation((Animation)objectIntroBase.transform.FindChild("popupNewGame/anim").GetComponent(typeof(Animation)), "popup_out");
 				mainProcessCode.hideTrap();
 			}
-			if (YES == mainProcessCode.checkInput(10000050))
+			if (mainProcessCode.checkInput(10000050))
 			{
 				if (MainProcessCode.data_loop_clear[0] == 0)
 				{
@@ -140,9 +139,9 @@ public class IntroCode : MonoBehaviour
 				}
 			}
 		}
-		else if (popupLoop == YES)
+		else if (popupLoop)
 		{
-			if (YES == mainProcessCode.checkInput(10000080))
+			if (mainProcessCode.checkInput(10000080))
 			{
 				SoundCode.playSE(17, true);
 				popupLoop = false;
@@ -168,21 +167,21 @@ public class IntroCode : MonoBehaviour
 		}
 		else
 		{
-			if (YES == mainProcessCode.checkInput(10000040))
+			if (mainProcessCode.checkInput(10000040))
 			{
 				SoundCode.playSE(0, true);
 				SoundCode.stopBGM();
 				mainProcessCode.setChangeState(MainProcessCode.STATE_PLAY, 0);
 				mainProcessCode.hideTrap();
 			}
-			if (YES == mainProcessCode.checkInput(10000030))
+			if (mainProcessCode.checkInput(10000030))
 			{
 				SoundCode.playSE(0, true);
 				popupNewGame = true;
 				mainProcessCode.setAnimation((Animation)objectIntroBase.transform.FindChild("popupNewGame/anim").GetComponent(typeof(Animation)), "popup_in");
 				mainProcessCode.showTrap();
 			}
-			if (YES == mainProcessCode.checkInput(10000010))
+			if (mainProcessCode.checkInput(10000010))
 			{
 				MainProcessCode.data_volume = 0;
 				SoundCode.setBGMVolume(MainProcessCode.data_volume);
@@ -191,7 +190,7 @@ public class IntroCode : MonoBehaviour
 				SoundCode.playSE(0, true);
 				setStatus();
 			}
-			if (YES == mainProcessCode.checkInput(10000020))
+			if (mainProcessCode.checkInput(10000020))
 			{
 				MainProcessCode.data_volume = 1.0f;
 				SoundCode.setBGMVolume(MainProcessCode.data_volume);
@@ -200,17 +199,17 @@ public class IntroCode : MonoBehaviour
 				SoundCode.playSE(0, true);
 				setStatus();
 			}
-			if (YES == mainProcessCode.checkInput(10000000))
+			if (mainProcessCode.checkInput(10000000))
 			{
 				SoundCode.playSE(0, true);
 				mainProcessCode.reviewCall();
 			}
-			if (YES == mainProcessCode.checkInput(10000240))
+			if (mainProcessCode.checkInput(10000240))
 			{
 				SoundCode.playSE(0, true);
 				mainProcessCode.shareCall(DataCode.SOCIAL_MESSAGE, "share_image.png");
 			}
-			if (YES == mainProcessCode.checkInput(10000270))
+			if (mainProcessCode.checkInput(10000270))
 			{
 				SoundCode.playSE(0, true);
 				SoundCode.stopBGM();
@@ -218,22 +217,22 @@ public class IntroCode : MonoBehaviour
 				mainProcessCode.setChangeState(MainProcessCode.STATE_GAME2, 0);
 				mainProcessCode.hideTrap();
 			}
-			if (YES == mainProcessCode.checkInput(10000280))
+			if (mainProcessCode.checkInput(10000280))
 			{
 				SoundCode.playSE(0, true);
 				Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.pixelmap");
 			}
-			if (YES == mainProcessCode.checkInput(10000281))
+			if (mainProcessCode.checkInput(10000281))
 			{
 				SoundCode.playSE(0, true);
 				Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.nandakore");
 			}
-			if (YES == mainProcessCode.checkInput(10000282))
+			if (mainProcessCode.checkInput(10000282))
 			{
 				SoundCode.playSE(0, true);
 				Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.pixelmap2");
 			}
-			if (YES == mainProcessCode.checkInput(10000300))
+			if (mainProcessCode.checkInput(10000300))
 			{
 				SoundCode.playSE(0, true);
 				Application.OpenURL("http://www.studio.example/web/pp.html");

@@ -136,11 +136,8 @@ public class MainProcessCode : MonoBehaviour
 
 	public virtual void Awake ()
 	{
-		float fps		= 60.0f;
-		int i			= 0;
-
 		Time.timeScale	= 1.0f;
-		Application.targetFrameRate	= (int)fps;
+		Application.targetFrameRate	= 60;
 		QualitySettings.vSyncCount	= 0;
 
 		// コンポーネント取得
@@ -235,8 +232,6 @@ public class MainProcessCode : MonoBehaviour
 	
 	public virtual void setChangeState ( int state, int type )
 	{
-		Animation anim	= null;
-
 		if ( type == 0 ) {
 			setAnimation(objectFadeBase.transform.Find("anim").GetComponent(typeof(Animation)) as Animation,"fade_out");
 			change_state_timer	= CHANGE_STATE_TIMER_SPEED;
@@ -250,7 +245,6 @@ public class MainProcessCode : MonoBehaviour
 	
 	public virtual bool updateChangeState ()
 	{
-		Animation anim	= null;
 		bool ret		= false;
 
 		if ( change_state != STATE_NULL ) {			
@@ -362,8 +356,6 @@ public class MainProcessCode : MonoBehaviour
 	
 	public virtual void LateUpdate ()
 	{
-		bool t	= true;
-		
 		if ( 12345 == RemoteSettingsCode.updateFinish ) {
 			RemoteSettingsCode.updateFinish = 0;
 
@@ -379,7 +371,7 @@ public class MainProcessCode : MonoBehaviour
 			DataCode.RETENTION				= RemoteSettingsCode._AndroidRetention;
 		}
 
-		if ( t == updateChangeState() ) {
+		if ( updateChangeState() ) {
 			return;
 		}
 		
@@ -389,18 +381,18 @@ public class MainProcessCode : MonoBehaviour
 				wait_timer = 0;
 			}
 		}else{
-			if ( t == UnityAdsBuildIn.isShowing() ) {
+			if ( UnityAdsBuildIn.isShowing() ) {
 				return;
 			}
 			
-			if ( t == UnityAdsBuildIn.checkIncentive() ) {
+			if ( UnityAdsBuildIn.checkIncentive() ) {
 				playCode.callPopupHint();
 				
 				UnityAdsBuildIn.setIncentive(false);
 			}
 
-			if ( t == trap_center_flag ) {
-				if(t == checkInput(10000180)){
+			if ( trap_center_flag ) {
+				if(checkInput(10000180)){
 					SoundCode.playSE(0x11, true);
 					
 					trap_center_flag	= false;
@@ -417,26 +409,26 @@ public class MainProcessCode : MonoBehaviour
 						interstitial_load	= true;
 					}					
 				}
-			} else if ( t == review_flag ) {
-				if(t == checkInput( 10000190 )){
+			} else if ( review_flag ) {
+				if(checkInput( 10000190 )){
 					SoundCode.playSE( 0x11, true );
 					
 					review_flag		= false;
 					
 					hideReview();
 				}
-				if(t == checkInput( 10000200 ) || t == checkInput( 10000210 )){
+				if(checkInput( 10000200 ) || checkInput( 10000210 )){
 					SoundCode.playSE( 0x0, true );
 					
 					changeReview();
 				}
-				if(t == checkInput( 10000220 )){
+				if(checkInput( 10000220 )){
 					SoundCode.playSE( 0x0, true );
 					
 					review_flag		= false;
 					hideReview();
 				}
-				if(t == checkInput( 10000230 )){
+				if(checkInput( 10000230 )){
 					SoundCode.playSE( 0x11, true );
 					review_flag		= false;
 					hideReview();

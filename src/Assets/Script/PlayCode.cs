@@ -656,7 +656,6 @@ public partial class PlayCode : MonoBehaviour
 	
 	public void process()
 	{
-		bool isTrue = true;
 		int i = 0;
 		int index = 0;
 		
@@ -699,10 +698,10 @@ public partial class PlayCode : MonoBehaviour
 			}
 			
 			// 設定 用のポップアップが開いている時
-			if (popupConfig == isTrue)
+			if (popupConfig)
 			{
 				// INPUT_BUTTON_CLEAR[1] --------- データ初期化
-				if (isTrue == mainProcessCode.checkInput(10000060))
+				if (mainProcessCode.checkInput(10000060))
 				{
 					SoundCode.playSE(0, true);
 					mainProcessCode.setChangeState(MainProcessCode.STATE_INTRO, 0);
@@ -710,7 +709,7 @@ public partial class PlayCode : MonoBehaviour
 				}
 				
 				// INPUT_BUTTON_CLOSE ------------- 設定 を閉じる
-				if (isTrue == mainProcessCode.checkInput(10000170))
+				if (mainProcessCode.checkInput(10000170))
 				{
 					SoundCode.playSE(17, true);
 					popupConfig = false;
@@ -732,7 +731,7 @@ public partial class PlayCode : MonoBehaviour
 				}
 				
 				// INPUT_BUTTON_SOUND_ON --------- 音声を OFF にする
-				if (isTrue == mainProcessCode.checkInput(10000010))
+				if (mainProcessCode.checkInput(10000010))
 				{
 					MainProcessCode.data_volume = 0;
 					SoundCode.setBGMVolume(MainProcessCode.data_volume);
@@ -743,7 +742,7 @@ public partial class PlayCode : MonoBehaviour
 				}
 				
 				// INPUT_BUTTON_SOUND_OFF -------- 音声を ON にする
-				if (isTrue == mainProcessCode.checkInput(10000020))
+				if (mainProcessCode.checkInput(10000020))
 				{
 					MainProcessCode.data_volume = 1;
 					SoundCode.setBGMVolume(MainProcessCode.data_volume);
@@ -753,7 +752,7 @@ public partial class PlayCode : MonoBehaviour
 					setStatusPopupConfig();
 				}
 				
-				if (isTrue == mainProcessCode.checkInput(10000080))
+				if (mainProcessCode.checkInput(10000080))
 				{
 					SoundCode.playSE(17, true);
 					popupConfig = false;
@@ -762,9 +761,9 @@ public partial class PlayCode : MonoBehaviour
 				}
 			}
 			// Got Item 用のポップアップが開いている時
-			else if (popupAddItem == isTrue)
+			else if (popupAddItem)
 			{
-				if (isTrue == mainProcessCode.checkInput(10000080))
+				if (mainProcessCode.checkInput(10000080))
 				{
 					SoundCode.playSE(17, true);
 					popupAddItem = false;
@@ -773,9 +772,9 @@ public partial class PlayCode : MonoBehaviour
 				}
 			}
 			// 広告を見るか確認するポップアップが開いている時
-			else if (popupHintCheck == isTrue)
+			else if (popupHintCheck)
 			{
-                if (isTrue == mainProcessCode.checkInput(10000050) && isTrue == UnityAdsBuildIn.checkIsReady())
+                if (mainProcessCode.checkInput(10000050) && UnityAdsBuildIn.checkIsReady())
                 {
 					SoundCode.playSE(0, true);
 					popupHintCheck = false;
@@ -785,7 +784,7 @@ public partial class PlayCode : MonoBehaviour
 					UnityAdsBuildIn.show();
 				}
 				
-				if (isTrue == mainProcessCode.checkInput(10000080))
+				if (mainProcessCode.checkInput(10000080))
 				{
 					SoundCode.playSE(17, true);
 					popupHintCheck = false;
@@ -794,9 +793,9 @@ public partial class PlayCode : MonoBehaviour
 				}
 			}
 			// レビューを見るか確認するポップアップが開いている時
-			else if (popupReviewCheck == isTrue)
+			else if (popupReviewCheck)
 			{
-				if (isTrue == mainProcessCode.checkInput(10000050))
+				if (mainProcessCode.checkInput(10000050))
 				{
 					SoundCode.playSE(0, true);
 					popupReviewCheck = false;
@@ -807,7 +806,7 @@ public partial class PlayCode : MonoBehaviour
 					callPopupHint();
 				}
 				
-				if (isTrue == mainProcessCode.checkInput(10000080))
+				if (mainProcessCode.checkInput(10000080))
 				{
 					SoundCode.playSE(17, true);
 					popupReviewCheck = false;
@@ -816,9 +815,9 @@ public partial class PlayCode : MonoBehaviour
 				}
 			}
 			// ヒント 用のポップアップが開いている時
-			else if (popupHint == isTrue)
+			else if (popupHint)
 			{
-				if (isTrue == mainProcessCode.checkInput(10000080))
+				if (mainProcessCode.checkInput(10000080))
 				{
 					SoundCode.playSE(17, true);
 					popupHint = false;
@@ -827,9 +826,9 @@ public partial class PlayCode : MonoBehaviour
 				}
 			}
 			// 説明 用のポップアップが開いている時
-			else if (popupInfo == isTrue)
+			else if (popupInfo)
 			{
-				if (isTrue == mainProcessCode.checkInput(10000080))
+				if (mainProcessCode.checkInput(10000080))
 				{
 					SoundCode.playSE(17, true);
 					popupInfo = false;
@@ -840,13 +839,13 @@ public partial class PlayCode : MonoBehaviour
 			else
 			{
 				// 3Dオブジェクトがタッチされたとき
-				if (isTrue == Input3DCode.checkInputNull())
+				if (Input3DCode.checkInputNull())
 				{
 					// タッチ
 					for (i = 0; i < 128; i++)
 					{
 						// TYPE = SWITCH
-						if ("SWITCH" == DataCode.getDataEvent_TYPE(i) && DataCode.getDataEvent_CAMERA(i) == MainProcessCode.data_camera_name && isTrue == Input3DCode.checkInputName(DataCode.getDataEvent_COLLIDER(i)) && isTrue == checkEventFlag(DataCode.getDataEvent_EVENT_FLAG(i)) && isTrue == checkSwitchCompleteEvent(DataCode.getDataEvent_SWITCH_COMPLETE(i)))
+						if ("SWITCH" == DataCode.getDataEvent_TYPE(i) && DataCode.getDataEvent_CAMERA(i) == MainProcessCode.data_camera_name && Input3DCode.checkInputName(DataCode.getDataEvent_COLLIDER(i)) && checkEventFlag(DataCode.getDataEvent_EVENT_FLAG(i)) && checkSwitchCompleteEvent(DataCode.getDataEvent_SWITCH_COMPLETE(i)))
 						{
 							Debug.Log("### switch success!!! ###");
 							
@@ -874,7 +873,7 @@ public partial class PlayCode : MonoBehaviour
 						// TYPE = GAME
 						else if ("GAME0" == DataCode.getDataEvent_TYPE(i) || "GAME1" == DataCode.getDataEvent_TYPE(i) || "GAME2" == DataCode.getDataEvent_TYPE(i) || "GAME3" == DataCode.getDataEvent_TYPE(i) || "GAME4" == DataCode.getDataEvent_TYPE(i))
 						{
-							if (DataCode.getDataEvent_CAMERA(i) == MainProcessCode.data_camera_name && isTrue == Input3DCode.checkInputName(DataCode.getDataEvent_COLLIDER(i)) && isTrue == checkEventFlag(DataCode.getDataEvent_EVENT_FLAG(i)) && isTrue == checkItemSelected(DataCode.getDataEvent_USE_ITEM(i)) && MainProcessCode.data_event[i] == 0)
+							if (DataCode.getDataEvent_CAMERA(i) == MainProcessCode.data_camera_name && Input3DCode.checkInputName(DataCode.getDataEvent_COLLIDER(i)) && checkEventFlag(DataCode.getDataEvent_EVENT_FLAG(i)) && checkItemSelected(DataCode.getDataEvent_USE_ITEM(i)) && MainProcessCode.data_event[i] == 0)
 							{
 								event_flag = true;
 								
@@ -904,7 +903,7 @@ public partial class PlayCode : MonoBehaviour
 						// TYPE = NORMAL
 						else if ("NORMAL" == DataCode.getDataEvent_TYPE(i))
 						{
-							if (DataCode.getDataEvent_CAMERA(i) == MainProcessCode.data_camera_name && isTrue == Input3DCode.checkInputName(DataCode.getDataEvent_COLLIDER(i)) && isTrue == checkEventFlag(DataCode.getDataEvent_EVENT_FLAG(i)) && isTrue == checkItemSelected(DataCode.getDataEvent_USE_ITEM(i)) && MainProcessCode.data_event[i] == 0)
+							if (DataCode.getDataEvent_CAMERA(i) == MainProcessCode.data_camera_name && Input3DCode.checkInputName(DataCode.getDataEvent_COLLIDER(i)) && checkEventFlag(DataCode.getDataEvent_EVENT_FLAG(i)) && checkItemSelected(DataCode.getDataEvent_USE_ITEM(i)) && MainProcessCode.data_event[i] == 0)
 							{
 								eventSuccess(i);
 								event_flag = true;
@@ -918,11 +917,11 @@ public partial class PlayCode : MonoBehaviour
 					
 					// SWITCH_COMPLETE の判定
 					// 全ての SWITCH が成功し終わったらイベント発生
-					if (event_switch_flag == isTrue)
+					if (event_switch_flag)
                     {
 						for (i = 0; i < 128; i++)
 						{
-							if ("SWITCH_COMPLETE" == DataCode.getDataEvent_TYPE(i) && checkInCameras(DataCode.getDataEvent_CAMERA(i), MainProcessCode.data_camera_name) && isTrue == checkSwitchCompleteClear(DataCode.getDataEvent_SWITCH_COMPLETE(i)) && MainProcessCode.data_event[i] == 0)
+							if ("SWITCH_COMPLETE" == DataCode.getDataEvent_TYPE(i) && checkInCameras(DataCode.getDataEvent_CAMERA(i), MainProcessCode.data_camera_name) && checkSwitchCompleteClear(DataCode.getDataEvent_SWITCH_COMPLETE(i)) && MainProcessCode.data_event[i] == 0)
 							{
 								if (DataCode.getDataEvent_BEFORE_WAIT(i) != "")
 								{
@@ -948,7 +947,7 @@ public partial class PlayCode : MonoBehaviour
 
 					// event_flag: イベントが発生したかどうか
 					// event_switch_flag: SWITCH_COMPLETE の判定
-					if (event_flag == isTrue)
+					if (event_flag)
 					{
 						InputCode.clearInput();
 						Input3DCode.clearInput();
@@ -959,7 +958,7 @@ public partial class PlayCode : MonoBehaviour
 						
 						if (index != -1)
 						{
-							if (isTrue == Input3DCode.checkInputName(DataCode.getDataCamera_COLLIDER_0(index)) || isTrue == Input3DCode.checkInputName(DataCode.getDataCamera_COLLIDER_1(index)) || isTrue == Input3DCode.checkInputName(DataCode.getDataCamera_COLLIDER_2(index)) || isTrue == Input3DCode.checkInputName(DataCode.getDataCamera_COLLIDER_3(index)) || isTrue == Input3DCode.checkInputName(DataCode.getDataCamera_COLLIDER_4(index)))
+							if (Input3DCode.checkInputName(DataCode.getDataCamera_COLLIDER_0(index)) || Input3DCode.checkInputName(DataCode.getDataCamera_COLLIDER_1(index)) || Input3DCode.checkInputName(DataCode.getDataCamera_COLLIDER_2(index)) || Input3DCode.checkInputName(DataCode.getDataCamera_COLLIDER_3(index)) || Input3DCode.checkInputName(DataCode.getDataCamera_COLLIDER_4(index)))
 							{
 								MainProcessCode.data_camera_name = changeCamera(-1, MainProcessCode.data_camera_name, Input3DCode.input_names);
 								setCamera(MainProcessCode.data_camera_name);
@@ -978,7 +977,7 @@ public partial class PlayCode : MonoBehaviour
 				// アイテムを選択する
 				for (i = 0; i < 10; i++)
 				{
-					if (isTrue == mainProcessCode.checkInput(20000000 + i * 10) && MainProcessCode.data_item[i] != "")
+					if (mainProcessCode.checkInput(20000000 + i * 10) && MainProcessCode.data_item[i] != "")
 					{
 						// 既に選択されているアイテムをタッチしたら、選択解除する
 						if (item_selected == MainProcessCode.data_item[i])
@@ -1004,7 +1003,7 @@ public partial class PlayCode : MonoBehaviour
 				}
 				
 				// 設定
-				if (isTrue == mainProcessCode.checkInput(10000160))
+				if (mainProcessCode.checkInput(10000160))
 				{
 					SoundCode.playSE(0, true);
 					setStatusPopupConfig();
@@ -1014,7 +1013,7 @@ public partial class PlayCode : MonoBehaviour
 				}
 				
 				// アイテムリストをスライドさせる右ボタン
-				if (isTrue == mainProcessCode.checkInput(10000120))
+				if (mainProcessCode.checkInput(10000120))
 				{
 					SoundCode.playSE(17, true);
 					mainProcessCode.setAnimation((Animation)objectPlayBase.transform.Find("anim/base/items/anim").GetComponent(typeof(Animation)), "item_sift_right");
@@ -1024,7 +1023,7 @@ public partial class PlayCode : MonoBehaviour
 				}
 				
 				// アイテムリストをスライドさせる左ボタン
-				if (isTrue == mainProcessCode.checkInput(10000130))
+				if (mainProcessCode.checkInput(10000130))
 				{
 					SoundCode.playSE(17, true);
 					mainProcessCode.setAnimation((Animation)objectPlayBase.transform.Find("anim/base/items/anim").GetComponent(typeof(Animation)), "item_sift_left");
@@ -1034,7 +1033,7 @@ public partial class PlayCode : MonoBehaviour
 				}
                 
 				// 左ボタン 方向指示EVENT発生
-				if (isTrue == mainProcessCode.checkInput(10000090))
+				if (mainProcessCode.checkInput(10000090))
 				{
 					SoundCode.playSE(17, true);
 					
@@ -1054,7 +1053,7 @@ public partial class PlayCode : MonoBehaviour
 				}
 				
 				// 右ボタン 方向指示EVENT発生
-				if (isTrue == mainProcessCode.checkInput(10000100))
+				if (mainProcessCode.checkInput(10000100))
 				{
 					SoundCode.playSE(17, true);
 					
@@ -1074,7 +1073,7 @@ public partial class PlayCode : MonoBehaviour
 				}
 				
 				// 下ボタン 方向指示EVENT発生
-				if (isTrue == mainProcessCode.checkInput(10000110))
+				if (mainProcessCode.checkInput(10000110))
 				{
 					SoundCode.playSE(17, true);
 					

@@ -15,8 +15,6 @@ public class ResourceCode : MonoBehaviour
 
 	public virtual void init()
 	{
-		int i = 0;
-
 		mainProcessCode.destroyAll();
 
 		MainProcessCode.main_state = MainProcessCode.STATE_RESOURCE;
@@ -39,11 +37,6 @@ public class ResourceCode : MonoBehaviour
 
 	public virtual void process()
 	{
-		bool n = true;
-		int i = 0;
-		int j = 0;
-		bool check_flag = false;
-
 		switch(MainProcessCode.sub_state)
 		{
 		case 0:
@@ -70,7 +63,7 @@ public class ResourceCode : MonoBehaviour
 			mainProcessCode.setChangeState(MainProcessCode.STATE_INTRO,0);
 			break;
 		case 3:
-			if(n == mainProcessCode.checkInput(10000080))
+			if(mainProcessCode.checkInput(10000080))
 			{
 				SoundCode.playSE(17,true);
 				MainProcessCode.sub_state = 0;

@@ -80,10 +80,9 @@ public class SoundCode : MonoBehaviour
 
 	public static void playSE(int num , bool count_use)
 	{
-		bool n = true;
 		AudioSource audioAccess = null;
 
-		if(count_use == n)
+		if(count_use)
 		{
 			if(se_count == 0) audioAccess = objectSoundSE0.GetComponent(typeof(AudioSource)) as AudioSource;
 			if(se_count == 1) audioAccess = objectSoundSE1.GetComponent(typeof(AudioSource)) as AudioSource;
