@@ -54,7 +54,7 @@ public class Game2Code : MonoBehaviour{
         MainProcessCode.main_state = MainProcessCode.STATE_GAME2;
         MainProcessCode.sub_state = 0;
         MainProcessCode.wait_timer = 0;
-        objectGame2Base = Instantiate((GameObject) Resources.Load("Prefabs/prefabGame2Base", typeof(GameObject))) as GameObject;
+        objectGame2Base = Instantiate(Resources.Load("Prefabs/prefabGame2Base", typeof(GameObject))) as GameObject;
         objectGame2Base.transform.FindChild("popupLevel").gameObject.SetActive(true);
         objectGame2Base.transform.FindChild("popupResult").gameObject.SetActive(true);
 
@@ -209,7 +209,6 @@ public class Game2Code : MonoBehaviour{
             if (vibration_type == 1 || vibration_type == 2) {
                 vibration_timer -= Time.deltaTime * 1.0f;
                 if (vibration_timer <= 0) {
-                    vibration_type = 0;
                     vibration_type = 0;
                     objectGame2Base.transform.FindChild("anim/base/players/anim").transform.localPosition = new Vector2(0.0f, 0.0f);
                     objectGame2Base.transform.FindChild("anim/base/enemys/anim").transform.localPosition = new Vector2(0.0f, 0.0f);

@@ -21,7 +21,7 @@ public class Game3Code : MonoBehaviour{
         MainProcessCode.main_state = MainProcessCode.STATE_GAME3;
         MainProcessCode.sub_state = 0;
         MainProcessCode.wait_timer = 0;
-        objectGame3Base = Instantiate((GameObject) Resources.Load("Prefabs/prefabGame3Base", typeof(GameObject))) as GameObject;
+        objectGame3Base = Instantiate(Resources.Load("Prefabs/prefabGame3Base", typeof(GameObject))) as GameObject;
 
         counter = 0;
         for (i = 0; i < 8; i++) {

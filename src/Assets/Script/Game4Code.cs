@@ -94,15 +94,13 @@ using System;
 			objectGame4Base.transform.Find("anim/base/lose").gameObject.SetActive(true);
 		}
 		
-		float red = ((float) (player_hp) / 10f);
-		Vector3 scale = ((Transform) objectGame4Base.transform.FindChild("anim/base/player_life/game4_life")).transform.localScale;
-		scale.x = red;
-		((Transform) objectGame4Base.transform.FindChild("anim/base/player_life/game4_life")).transform.localScale = scale;
+		Vector3 scale = objectGame4Base.transform.FindChild("anim/base/player_life/game4_life").localScale;
+		scale.x = player_hp / 10f;
+		objectGame4Base.transform.FindChild("anim/base/player_life/game4_life").localScale = scale;
 				
-		red = ((float) (enemy_hp) / 10f);
-		scale = ((Transform) objectGame4Base.transform.FindChild("anim/base/enemy_life/game4_life")).transform.localScale;
-		scale.x = red;
-		((Transform) objectGame4Base.transform.FindChild("anim/base/enemy_life/game4_life")).transform.localScale = scale;
+		scale = objectGame4Base.transform.FindChild("anim/base/enemy_life/game4_life").localScale;
+		scale.x = enemy_hp / 10f;
+		objectGame4Base.transform.FindChild("anim/base/enemy_life/game4_life").localScale = scale;
 	}
 	
 	public virtual void process()
@@ -153,15 +151,15 @@ using System;
 					((SpriteRenderer) objectGame4Base.transform.Find("anim/base/enemy/normal").GetComponent(typeof(SpriteRenderer)) ).sprite = spriteEnemy[(move_sprite * 2) + 0];
 					((SpriteRenderer) objectGame4Base.transform.Find("anim/base/enemy/attack").GetComponent(typeof(SpriteRenderer)) ).sprite = spriteEnemy[(move_sprite * 2) + 1];
 						
-					Vector3 pos = ((Transform) objectGame4Base.transform.Find("anim/base/enemy")).transform.localPosition;
+					Vector3 pos = objectGame4Base.transform.Find("anim/base/enemy").localPosition;
 					pos.x = move_vec.x;
 					pos.y = move_vec.y;
-					((Transform) objectGame4Base.transform.Find("anim/base/enemy")).transform.localPosition = pos;
+					objectGame4Base.transform.Find("anim/base/enemy").localPosition = pos;
 					
-					pos = ((Transform) objectGame4Base.transform.Find("anim/base/enemy/INPUT_BUTTON_ENEMY")).transform.localPosition;
+					pos = objectGame4Base.transform.Find("anim/base/enemy/INPUT_BUTTON_ENEMY").localPosition;
 					pos.x = hit_pos[(move_sprite * 2) + 0];
 					pos.y = hit_pos[(move_sprite * 2) + 1];
-					((Transform) objectGame4Base.transform.Find("anim/base/enemy/INPUT_BUTTON_ENEMY")).transform.localPosition = pos;
+					objectGame4Base.transform.Find("anim/base/enemy/INPUT_BUTTON_ENEMY").localPosition = pos;
 
 						
 					mainProcessCode.setAnimation(((Animation) objectGame4Base.transform.Find("anim/base/enemy").GetComponent(typeof(Animation))), "game4_enemy_in");
@@ -298,10 +296,10 @@ using System;
 		enemy_attack = 1;
 		player_hp -= 1;
 		
-		Vector3 pos = ((Transform) objectGame4Base.transform.Find("anim/base/enemy_fire")).transform.position;
-		pos.x = ((Transform) objectGame4Base.transform.Find("anim/base/enemy/INPUT_BUTTON_ENEMY")).transform.position.x;
-		pos.y = ((Transform) objectGame4Base.transform.Find("anim/base/enemy/INPUT_BUTTON_ENEMY")).transform.position.y - 0.25f;
-		((Transform) objectGame4Base.transform.Find("anim/base/enemy_fire")).transform.position = pos;
+		Vector3 pos = objectGame4Base.transform.Find("anim/base/enemy_fire").position;
+		pos.x = objectGame4Base.transform.Find("anim/base/enemy/INPUT_BUTTON_ENEMY").position.x;
+		pos.y = objectGame4Base.transform.Find("anim/base/enemy/INPUT_BUTTON_ENEMY").position.y - 0.25f;
+		objectGame4Base.transform.Find("anim/base/enemy_fire").position = pos;
 		mainProcessCode.setAnimation(((Animation) objectGame4Base.transform.Find("anim/base/enemy_fire/anim").GetComponent(typeof(Animation))), "game4_enemy_fire");
 		
 		Invoke("Invoke_PLAYER_DAMAGE_VIB", 0.4f);
@@ -314,10 +312,10 @@ using System;
 		player_attack = 1;
 		enemy_hp -= 1;
 		
-		Vector3 pos = ((Transform) objectGame4Base.transform.Find("anim/base/player_fire")).transform.position;
-		pos.x = ((Transform) objectGame4Base.transform.Find("anim/base/enemy/INPUT_BUTTON_ENEMY")).transform.position.x;
-		pos.y = ((Transform) objectGame4Base.transform.Find("anim/base/enemy/INPUT_BUTTON_ENEMY")).transform.position.y;
-		((Transform) objectGame4Base.transform.Find("anim/base/player_fire")).transform.position = pos;
+		Vector3 pos = objectGame4Base.transform.Find("anim/base/player_fire").position;
+		pos.x = objectGame4Base.transform.Find("anim/base/enemy/INPUT_BUTTON_ENEMY").position.x;
+		pos.y = objectGame4Base.transform.Find("anim/base/enemy/INPUT_BUTTON_ENEMY").position.y;
+		objectGame4Base.transform.Find("anim/base/player_fire").position = pos;
 		mainProcessCode.setAnimation(((Animation) objectGame4Base.transform.Find("anim/base/player_fire/anim").GetComponent(typeof(Animation))), "game4_player_fire");
 		
 		SoundCode.playSE(11, true);
@@ -340,23 +338,18 @@ using System;
 		if(screen_vibration_timer < 0)
 		{
 			screen_vibration_timer = 0;
-			float red = 0;
-			
-			Vector3 pos = ((Transform) objectGame4Base.transform).position;
-			pos.x = red;
+			Vector3 pos = objectGame4Base.transform.position;
+			pos.x = 0;
 			pos.y = 0;
-			((Transform) objectGame4Base.transform).position = pos;
+			objectGame4Base.transform.position = pos;
 		}
 		
 		if(screen_vibration_timer > 0)
 		{
-			Vector3 pos = ((Transform) objectGame4Base.transform).position;
-			float red = UnityEngine.Random.Range(-screen_vibration_size, screen_vibration_size);
-			pos.x = red;
-
-			red = UnityEngine.Random.Range(-screen_vibration_size, screen_vibration_size);
-			pos.y = red;
-			((Transform) objectGame4Base.transform).position = pos;
+			Vector3 pos = objectGame4Base.transform.position;
+			pos.x = UnityEngine.Random.Range(-screen_vibration_size, screen_vibration_size);
+			pos.y = UnityEngine.Random.Range(-screen_vibration_size, screen_vibration_size);
+			objectGame4Base.transform.position = pos;
 		}
 	}
 	

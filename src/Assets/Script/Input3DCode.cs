@@ -37,7 +37,6 @@ using System;
 	//初期化
 	public static void setCamera(Camera camera)
 	{
-		Camera = null;
 		Camera = camera;
 	}
 	

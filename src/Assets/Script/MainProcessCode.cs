@@ -393,7 +393,7 @@ public class MainProcessCode : MonoBehaviour
 
 			if ( trap_center_flag ) {
 				if(checkInput(10000180)){
-					SoundCode.playSE(0x11, true);
+					SoundCode.playSE(17, true);
 					
 					trap_center_flag	= false;
 					objectTrapCenterBase.SetActive(false);
@@ -411,25 +411,25 @@ public class MainProcessCode : MonoBehaviour
 				}
 			} else if ( review_flag ) {
 				if(checkInput( 10000190 )){
-					SoundCode.playSE( 0x11, true );
+					SoundCode.playSE( 17, true );
 					
 					review_flag		= false;
 					
 					hideReview();
 				}
 				if(checkInput( 10000200 ) || checkInput( 10000210 )){
-					SoundCode.playSE( 0x0, true );
+					SoundCode.playSE( 0, true );
 					
 					changeReview();
 				}
 				if(checkInput( 10000220 )){
-					SoundCode.playSE( 0x0, true );
+					SoundCode.playSE( 0, true );
 					
 					review_flag		= false;
 					hideReview();
 				}
 				if(checkInput( 10000230 )){
-					SoundCode.playSE( 0x11, true );
+					SoundCode.playSE( 17, true );
 					review_flag		= false;
 					hideReview();
 					reviewCall();
@@ -608,7 +608,7 @@ public class MainProcessCode : MonoBehaviour
 			PlayerPrefs.SetString("data_item["+i+"]",data_item[i]);
 		}
 		
-		PlayerPrefs.SetInt("data_loop_now",data_loop_now);;
+		PlayerPrefs.SetInt("data_loop_now",data_loop_now);
 		
 		for(i=0; i<3; i++){
 			PlayerPrefs.SetInt("data_loop_clear["+i+"]",data_loop_clear[i]);

@@ -336,8 +336,6 @@ public partial class PlayCode : MonoBehaviour
 		string[] eventList = null;
 		bool isCheck = true;
 		
-		isCheck  = true;
-		
 		if (@event != "")
 		{
 			eventList = @event.Split(',');
@@ -357,8 +355,6 @@ public partial class PlayCode : MonoBehaviour
 	{
 		bool isCheck = true;
 		
-		isCheck = true;
-		
 		if (comp != "" && MainProcessCode.data_event[int.Parse(comp)] != 0)
 			isCheck = false;
 		
@@ -373,8 +369,6 @@ public partial class PlayCode : MonoBehaviour
 		int index = 0;
 		string[] comps = null;
 		bool isCheck = true;
-		
-		isCheck = true;
 		
 		if (comp != "")
 		{
@@ -418,8 +412,6 @@ public partial class PlayCode : MonoBehaviour
 	public static bool checkItemSelected(string item)
 	{
 		bool isCheck = true;
-		
-		isCheck = true;
 		
 		if (item != "")
 		{
@@ -992,7 +984,7 @@ public partial class PlayCode : MonoBehaviour
 							item_selected = MainProcessCode.data_item[i];
 							SoundCode.playSE(0, true);
 							setStatus();
-							setStatusPopupAddItem(getItemName(MainProcessCode.data_item[i]) + "", getItemIndex(MainProcessCode.data_item[i]));
+							setStatusPopupAddItem(getItemName(MainProcessCode.data_item[i]), getItemIndex(MainProcessCode.data_item[i]));
 							popupAddItem = true;
 							mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupAddItem/anim").GetComponent(typeof(Animation)), "popup_in");
 							mainProcessCode.showTrap();
