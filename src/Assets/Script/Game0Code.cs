@@ -127,7 +127,7 @@ public class Game0Code : MonoBehaviour {
 				boss_y = objectGame0Base.transform.FindChild("anim/base/boss/anim/base/boss").transform.position.y;
 				
 				if(boss_timer == 0){
-					float[] array = new float[11] { 
+					float[] lane_x = new float[11] { 
 						-2.5f,
 						-2f,
 						-1.5f,
@@ -141,14 +141,14 @@ public class Game0Code : MonoBehaviour {
 						2.5f
 					};
 					for(num = 0; num < 11; num++){
-						if(!(boss_x <= array[num] - 0.1f) && !(boss_x >= array[num] + 0.1f))
+						if(!(boss_x <= lane_x[num] - 0.1f) && !(boss_x >= lane_x[num] + 0.1f))
 						{
 							if(boss_timer == 0)
 							{
 								for(num2 = 0; num2 < 8; num2++){
 									if(enemy_on[num2] == 0){
 										enemy_on[num2] = 1;
-										enemy_x[num2] = array[num];
+										enemy_x[num2] = lane_x[num];
 										enemy_y[num2] = boss_y - 0.2f;
 										boss_timer = 2.0f;
 										boss_enemy_count--;

@@ -48,18 +48,18 @@ public class Game1Code : MonoBehaviour {
 		int num = 0;
 		
 		if(MainProcessCode.sub_state == 0){
-			int num2 = mainProcessCode.checkCellInput();
-			if(num2 != -1){	
+			int sel_cell_index = mainProcessCode.checkCellInput();
+			if(sel_cell_index != -1){	
 				
 				SoundCode.playSE(17, true);
 				
-				num = num2 / 2;
-				if(num2 % 2 == 0){
+				num = sel_cell_index / 2;
+				if(sel_cell_index % 2 == 0){
 					parts[num] = parts[num] - 1;
 					if(parts[num] < 0)
 						parts[num] = 4;
 				}
-				if(num2 % 2 == 1){
+				if(sel_cell_index % 2 == 1){
 					parts[num] = parts[num] + 1;
 					if(parts[num] > 4)
 						parts[num] = 0;

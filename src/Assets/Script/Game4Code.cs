@@ -105,7 +105,7 @@ using System;
 	
 	public virtual void process()
 	{
-		updteScreenVibration();
+		updateScreenVibration();
 		
 		switch(state)
 		{
@@ -200,7 +200,7 @@ using System;
 					{
 						mainProcessCode.setAnimation(((Animation) objectGame4Base.transform.Find("anim/base/enemy").GetComponent(typeof(Animation))), "game4_enemy_attack");
 						
-						setEmemyFire(move_sprite, move_vec);
+						setEnemyFire(move_sprite, move_vec);
 						
 						state = 5;
 					}
@@ -291,7 +291,7 @@ using System;
 	}
 	
 		
-	public virtual void setEmemyFire(int type, Vector2 vec)
+	public virtual void setEnemyFire(int type, Vector2 vec)
 	{
 		enemy_attack = 1;
 		player_hp -= 1;
@@ -329,7 +329,7 @@ using System;
 		SoundCode.playSE(12, true);
 	}
 	
-	public virtual void updteScreenVibration()
+	public virtual void updateScreenVibration()
 	{
 		if(objectGame4Base == null){return;}
 		

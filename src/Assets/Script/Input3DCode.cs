@@ -57,7 +57,7 @@ using System;
 		input_names = null;
 	}
 	
-	public static bool checkInputNull()
+	public static bool checkInputNotNull()
 	{		
 		if(input_names == null)
 		{

@@ -326,17 +326,17 @@ public class MainProcessCode : MonoBehaviour
 	public virtual bool checkDownInput ( int code )
 	{
 		int i	= 0;
-		bool x	= false;
+		bool f	= false;
 		
 
 		for ( i=0; i<2; ++i ) {
 			if ( InputCode.input_down_status[i] == code ) {
 				InputCode.input_down_status[i] = 0;
-				x	= true;
+				f	= true;
 			}
 		}
 		
-		return x;
+		return f;
 	}
 
 	public virtual int checkCellInput ()

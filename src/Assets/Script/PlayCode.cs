@@ -831,7 +831,7 @@ public partial class PlayCode : MonoBehaviour
 			else
 			{
 				// 3Dオブジェクトがタッチされたとき
-				if (Input3DCode.checkInputNull())
+				if (Input3DCode.checkInputNotNull())
 				{
 					// タッチ
 					for (i = 0; i < 128; i++)
